@@ -19,9 +19,8 @@ import sys
 import psycopg2
 
 COLACAO = bytes([0x09, 0x04, 0xD0, 0x00, 0x34])  # Latin1_General_CI_AS
-INTEIROS = {16: 1, 21: 2, 23: 4, 20: 8}  # bool, int2, int4, int8: OID -> bytes
-DATAS = (1082, 1114, 1184)  # date, timestamp, timestamptz
-REALS = (700, 701)  # float4, float8
+INTEIROS = {21: 2, 23: 4, 20: 8}  # int2, int4, int8: OID -> bytes
+DATAS = (1114, 1184)  # timestamp, timestamptz
 NUMERICO = 1700
 BASE_DATA = datetime.datetime(1900, 1, 1)
 
@@ -79,11 +78,6 @@ def le_tipo(dados, pos):
         if tamanho == 0xFFFF:
             return None, pos
         return dados[pos:pos + tamanho].decode(codificacao), pos + tamanho
-    if tipo == 0x26:  # INTN
-        tamanho = dados[pos + 1]
-        pos += 2
-        valor = int.from_bytes(dados[pos:pos + tamanho], "little", signed=True) if tamanho else None
-        return valor, pos + tamanho
     raise ValueError("Tipo de parâmetro não suportado: 0x%02X" % tipo)
 
 
@@ -125,7 +119,7 @@ def coluna(nome, oid, valores):
     cabecalho = struct.pack("<IH", 0, 0x0001)
     if oid in INTEIROS:
         n = INTEIROS[oid]
-        return (cabecalho + bytes([0x68 if oid == 16 else 0x26, n]),
+        return (cabecalho + bytes([0x26, n]),
                 lambda v: bytes([n]) + int(v).to_bytes(n, "little", signed=True))
     if oid == NUMERICO:
         escala = max([0] + [-v.as_tuple().exponent for v in valores if v is not None and v.is_finite()])
@@ -135,14 +129,10 @@ def coluna(nome, oid, valores):
         return cabecalho + bytes([0x6C, 17, 38, escala]), numerico
     if oid in DATAS:
         def data(v):
-            if not isinstance(v, datetime.datetime):
-                v = datetime.datetime(v.year, v.month, v.day)
             diferenca = v.replace(tzinfo=None) - BASE_DATA
             tiques = round((diferenca.seconds + diferenca.microseconds / 1e6) * 300)
             return struct.pack("<BiI", 8, diferenca.days, tiques)
         return cabecalho + bytes([0x6F, 8]), data
-    if oid in REALS:
-        return cabecalho + bytes([0x6D, 8]), lambda v: struct.pack("<Bd", 8, v)
     def nvarchar(v):
         b = texto(v if isinstance(v, str) else str(v))
         return struct.pack("<H", len(b)) + b

@@ -20,7 +20,7 @@ public class IniFileTests
     public void Chave_ausente_devolve_o_padrao()
     {
         string arquivo = Path.Combine(Environment.GetEnvironmentVariable("DRIVE_C"), "Beltaro Sistemas", "MDFe", "MDF-e.ini");
-        File.WriteAllText(arquivo, "[OUTRA]\r\nTipoBD=3\r\n[configuracao]\r\nhost=servidor\r\n");
+        File.WriteAllText(arquivo, "[OUTRA]\r\nTipoBD=3\r\n[CONFIGURACAO]\r\nHost=servidor\r\n");
 
         DadosConexao Dados = new Spress().LeDadosConexao();
 

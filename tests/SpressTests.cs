@@ -73,8 +73,8 @@ public class SpressTests
         Assert.Equal("CNPJ inválido!", Assert.Single(mensagens));
     }
 
-    [Fact]
-    public void SelecionaDadosEmitente_acerta_as_casas_decimais()
+    /// <summary>Rebuilds the four columns without decimals.</summary>
+    static void ZeraEscalas()
     {
         foreach (string c in Colunas)
         {
@@ -82,6 +82,24 @@ public class SpressTests
             Executa("alter table " + partes[0] + " drop " + partes[1], "alter table " + partes[0] + " add " + partes[1] + " numeric(13)");
         }
         Assert.Equal(new object[] { (short)0, (short)0, (short)0, (short)0 }, Escalas());
+    }
+
+    [Fact]
+    public void AcertaCasasDecimais_de_Evmeria_na_conexao_Firebird()
+    {
+        ZeraEscalas();
+
+        BancoDados.Conecta("F", "localhost", Banco, "spress", "spress", null);
+        new Evmeria().AcertaCasasDecimais();
+        BancoDados.Conexao.Close();
+
+        Assert.Equal(new object[] { (short)-2, (short)-2, (short)-4, (short)-2 }, Escalas());
+    }
+
+    [Fact]
+    public void SelecionaDadosEmitente_acerta_as_casas_decimais()
+    {
+        ZeraEscalas();
 
         string xml = spress.SelecionaDadosEmitente("12.345.678/0001-90", "");
 
