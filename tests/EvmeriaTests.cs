@@ -42,6 +42,11 @@ public class EvmeriaTests
     public void SelecionaSeries_so_as_numericas()
     {
         Assert.Equal(new[] { "1" }, Janelas.Valores(evmeria.SelecionaSeries("12345678000190"), "SerieCod"));
+
+        string xml = "";
+        List<string> mensagens = Janelas.Mensagens(() => xml = evmeria.SelecionaSeries(""));
+        Assert.Null(xml);
+        Assert.Equal("CNPJ inválido!", Assert.Single(mensagens));
     }
 
     [Fact]
