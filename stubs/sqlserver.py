@@ -9,7 +9,6 @@ Usage: sqlserver.py [port]  (listens on 127.0.0.1, port 1433 unless told another
 is reached on PGHOST/PGPORT, 127.0.0.1:5432 by default).
 """
 import datetime
-import decimal
 import os
 import re
 import socketserver
@@ -114,7 +113,7 @@ def traduz(sql, parametros):
     return re.sub(r"'(?:[^']|'')*'|%|@(\w+)", troca, sql)
 
 
-def coluna(nome, oid, valores):
+def coluna(oid, valores):
     """COLMETADATA entry and value encoder for one result column."""
     cabecalho = struct.pack("<IH", 0, 0x0001)
     if oid in INTEIROS:
@@ -143,7 +142,7 @@ def resultado(cursor):
     if cursor.description is None:
         return done(0x10, max(cursor.rowcount, 0))
     linhas = cursor.fetchall()
-    colunas = [coluna(d.name, d.type_code, [l[i] for l in linhas])
+    colunas = [coluna(d.type_code, [l[i] for l in linhas])
                for i, d in enumerate(cursor.description)]
     saida = [struct.pack("<BH", 0x81, len(colunas))]
     for (cabecalho, _), d in zip(colunas, cursor.description):

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using MDFe.Evmeria;
 using Xunit;
@@ -18,15 +17,10 @@ public class EvmeriaTests
         Assert.True(evmeria.ConexaoValida());
 
         Janelas.GravaIni(4, "127.0.0.1", "evmeria", "evmeria", "errada");
-        bool valida = true;
-        List<string> mensagens = Janelas.Mensagens(() => valida = evmeria.ConexaoValida());
-        Assert.False(valida);
-        Assert.StartsWith("Erro na conexão!", Assert.Single(mensagens));
+        Assert.StartsWith("Erro na conexão!", Janelas.Mensagem(() => evmeria.ConexaoValida(), false));
 
         Janelas.GravaIni(2, "127.0.0.1", "evmeria", "evmeria", "evmeria");
-        mensagens = Janelas.Mensagens(() => valida = new Evmeria().ConexaoValida());
-        Assert.False(valida);
-        Assert.StartsWith("Erro na conexão!", Assert.Single(mensagens));
+        Assert.StartsWith("Erro na conexão!", Janelas.Mensagem(() => new Evmeria().ConexaoValida(), false));
     }
 
     [Fact]
@@ -43,10 +37,7 @@ public class EvmeriaTests
     {
         Assert.Equal(new[] { "1" }, Janelas.Valores(evmeria.SelecionaSeries("12345678000190"), "SerieCod"));
 
-        string xml = "";
-        List<string> mensagens = Janelas.Mensagens(() => xml = evmeria.SelecionaSeries(""));
-        Assert.Null(xml);
-        Assert.Equal("CNPJ inválido!", Assert.Single(mensagens));
+        Assert.Equal("CNPJ inválido!", Janelas.Mensagem(() => evmeria.SelecionaSeries(""), (string)null));
     }
 
     [Fact]

@@ -34,16 +34,21 @@ static class Janelas
         }
     }
 
-    /// <summary>Runs acao, closing each message box it shows; returns their texts.</summary>
-    public static List<string> Mensagens(Action acao)
+    /// <summary>
+    /// Runs chamada, closing each message box it shows; checks that it returns esperado after
+    /// showing exactly one box, and returns that box's text.
+    /// </summary>
+    public static string Mensagem<T>(Func<T> chamada, T esperado)
     {
         var textos = new List<string>();
-        Executa(acao, janela =>
+        T resultado = default(T);
+        Executa(() => resultado = chamada(), janela =>
         {
             textos.Add((string)janela.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(janela));
             janela.Close();
         });
-        return textos;
+        Assert.Equal(esperado, resultado);
+        return Assert.Single(textos);
     }
 
     public static void GravaIni(int tipoBD, string host, string database, string usuario, string senha)

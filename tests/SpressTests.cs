@@ -42,15 +42,10 @@ public class SpressTests
         Assert.True(spress.ConexaoValida());
 
         Janelas.GravaIni(0, "localhost", Banco, "spress", "errada");
-        bool valida = true;
-        List<string> mensagens = Janelas.Mensagens(() => valida = spress.ConexaoValida());
-        Assert.False(valida);
-        Assert.StartsWith("Erro na conexão!", Assert.Single(mensagens));
+        Assert.StartsWith("Erro na conexão!", Janelas.Mensagem(() => spress.ConexaoValida(), false));
 
         Janelas.GravaIni(0, "", Banco, "spress", "spress");
-        mensagens = Janelas.Mensagens(() => valida = spress.ConexaoValida());
-        Assert.False(valida);
-        Assert.Equal("Dados de conexão inválidos ou não informados!", Assert.Single(mensagens));
+        Assert.Equal("Dados de conexão inválidos ou não informados!", Janelas.Mensagem(() => spress.ConexaoValida(), false));
     }
 
     [Fact]
@@ -67,10 +62,7 @@ public class SpressTests
     {
         Assert.Equal(new[] { "1" }, Janelas.Valores(spress.SelecionaSeries("12.345.678/0001-90"), "SerieCod"));
 
-        string xml = "";
-        List<string> mensagens = Janelas.Mensagens(() => xml = spress.SelecionaSeries(""));
-        Assert.Null(xml);
-        Assert.Equal("CNPJ inválido!", Assert.Single(mensagens));
+        Assert.Equal("CNPJ inválido!", Janelas.Mensagem(() => spress.SelecionaSeries(""), (string)null));
     }
 
     /// <summary>Rebuilds the four columns without decimals.</summary>
