@@ -10,8 +10,8 @@ using FirebirdSql.Data.FirebirdClient;
 namespace MDFe.Evmeria
 {
     /// <summary>
-    /// Holds the single static connection shared by all of Evmeria. Each Conecta replaces it without
-    /// closing the previous one.
+    /// Holds the single static connection shared by all of Evmeria. Each Conecta closes the previous
+    /// one and replaces it.
     /// </summary>
     public class BancoDados
     {
@@ -46,6 +46,8 @@ namespace MDFe.Evmeria
             }
             // Limpa a fabrica e inicializa a conexao da aplicacao
             Fabrica = null;
+            if (Conexao != null)
+                Conexao.Close();
             string tdllpath = "?";
             string cs = "?";
             switch (tipo[0])
@@ -66,8 +68,7 @@ namespace MDFe.Evmeria
                 case 'O':
                     // The Oracle data source is the database or TNS name, and host is not used.
                     cs = string.Format("Data Source={0};User Id={1};Password={2};", banco, usuario, senha);
-                    // A failure here is only logged, and Conexao keeps its previous value, so Open
-                    // below may act on the previous connection.
+                    // A failure here is logged and then passed on to the caller.
                     try
                     {
                         Conexao = new OracleConnection(cs);
@@ -82,6 +83,7 @@ namespace MDFe.Evmeria
                         {
                             log.WriteLine("Exception Conn.Open() Completo: " + ex.StackTrace);
                         }
+                        throw;
                     }
                     break;
                 case 'I':
@@ -122,9 +124,8 @@ namespace MDFe.Evmeria
                     {
                         string path;
                         path = Environment.GetEnvironmentVariable("PATH");
-                        // This looks for the literal text "INFORMIXDIR", not for the resolved
-                        // folder, so the bin folder is normally appended on every call.
-                        if (!path.Contains("INFORMIXDIR"))
+                        // The bin folder is appended only when PATH doesn't hold it yet.
+                        if (!path.Contains(informixdir + "\\bin"))
                             Environment.SetEnvironmentVariable("PATH", path + ";" + informixdir + "\\bin", EnvironmentVariableTarget.Process);
                     }
                     catch (System.Exception e)
@@ -136,10 +137,14 @@ namespace MDFe.Evmeria
                     tdllpath = "IBM.Data.Informix";
                     // Informix needs the client locale set explicitly in the connection string.
                     cs = string.Format("Server={0};Database={1};Client_Locale=en_us.8859-1;User Id={2};Password={3}", host, banco, usuario, senha);
+                    // The Informix connection comes from the provider registered under tdllpath.
+                    Fabrica = DbProviderFactories.GetFactory(tdllpath);
+                    Conexao = Fabrica.CreateConnection();
+                    Conexao.ConnectionString = cs;
                     break;
             }
-            // For 'I', and for any unknown letter, no new connection object is assigned, so this
-            // opens whatever Conexao already held, or throws if it is null.
+            // For any unknown letter, no new connection object is assigned, so this opens
+            // whatever Conexao already held, or throws if it is null.
             Conexao.Open();
             if (log != null)
             {

@@ -582,7 +582,8 @@ namespace MDFe.Evmeria
 	                                  "          coalesce(CAPA.VALDESCONTO,0) - " +
 	                                  "         coalesce(CAPA.VALDESCONTO_MO,0) - " +
 	                                  "         coalesce(CAPA.ICMS_DESONERADO,0) ) " +
-	                                  "         TOT_NOTA_FISCAL " +
+	                                  "         TOT_NOTA_FISCAL, " +
+                                      "        CASE WHEN FPJ.CGC IS NOT NULL THEN 14 WHEN FPF.CPF IS NOT NULL THEN 11 ELSE 0 END DIGITOS_CGCCPF " +
                                       " from FAT_MOVIMENTO_CAPA CAPA " +
 	                                  "      inner join GER_REVENDA fil on (CAPA.EMPRESA = fil.EMPRESA) " +
                                       "                                and (CAPA.REVENDA = fil.REVENDA) " +
@@ -634,7 +635,8 @@ namespace MDFe.Evmeria
                         ItemTabela.Serie = dr.GetString(1);
                         ItemTabela.Numero = Convert.ToInt32(dr.GetValue(2));
                         ItemTabela.emissao = dataemissao;
-                        ItemTabela.cpf_cnpj_dest = Convert.ToString(dr.GetValue(5));
+                        // The CPF or CNPJ was summed as a number, so its leading zeros are put back.
+                        ItemTabela.cpf_cnpj_dest = Convert.ToString(dr.GetValue(5)).PadLeft(Convert.ToInt32(dr.GetValue(7)), '0');
                         ItemTabela.valor = Convert.ToDecimal(dr.GetValue(6));
 
                         ListaNFe.Add(ItemTabela);
@@ -691,14 +693,21 @@ namespace MDFe.Evmeria
             dr = cmd.ExecuteReader();
             if (dr.Read())
             {
-                // Scale 0 means the column was created without decimals. Dropping and re-adding it
-                // discards every value stored in that column.
+                // Scale 0 means the column was created without decimals. Its values are copied
+                // into a new column with decimals, which takes the old column's name once that is
+                // dropped.
                 if (dr.GetInt32(2) == 0)
                 {
+                    comando = "ALTER TABLE MDFENFE ADD VALOR_NOVO NUMERIC (13, 2)";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
+                    comando = "UPDATE MDFENFE SET VALOR_NOVO = VALOR";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
                     comando = "ALTER TABLE MDFENFE drop VALOR";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
-                    comando = "ALTER TABLE MDFENFE ADD VALOR NUMERIC (13, 2)";
+                    comando = "ALTER TABLE MDFENFE ALTER VALOR_NOVO TO VALOR";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
                 }
@@ -718,10 +727,16 @@ namespace MDFe.Evmeria
             {
                 if (dr.GetInt32(2) == 0)
                 {
+                    comando = "ALTER TABLE MDFE ADD VCARGA_NOVO NUMERIC (13, 2)";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
+                    comando = "UPDATE MDFE SET VCARGA_NOVO = VCARGA";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
                     comando = "ALTER TABLE MDFE drop VCARGA";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
-                    comando = "ALTER TABLE MDFE ADD VCARGA NUMERIC (13, 2)";
+                    comando = "ALTER TABLE MDFE ALTER VCARGA_NOVO TO VCARGA";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
                 }
@@ -741,11 +756,17 @@ namespace MDFe.Evmeria
             {
                 if (dr.GetInt32(2) == 0)
                 {
+                    // Quantity keeps 4 decimals, while the monetary columns use 2.
+                    comando = "ALTER TABLE MDFE ADD QCARGA_NOVO NUMERIC (11, 4)";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
+                    comando = "UPDATE MDFE SET QCARGA_NOVO = QCARGA";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
                     comando = "ALTER TABLE MDFE drop QCARGA";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
-                    // Quantity keeps 4 decimals, while the monetary columns use 2.
-                    comando = "ALTER TABLE MDFE ADD QCARGA NUMERIC (11, 4)";
+                    comando = "ALTER TABLE MDFE ALTER QCARGA_NOVO TO QCARGA";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
                 }
@@ -763,10 +784,16 @@ namespace MDFe.Evmeria
             {
                 if (dr.GetInt32(2) == 0)
                 {
+                    comando = "ALTER TABLE MDFEVALEPED ADD VVALEPED_NOVO NUMERIC (13, 2)";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
+                    comando = "UPDATE MDFEVALEPED SET VVALEPED_NOVO = VVALEPED";
+                    cmd.CommandText = comando;
+                    cmd.ExecuteNonQuery();
                     comando = "ALTER TABLE MDFEVALEPED drop VVALEPED";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
-                    comando = "ALTER TABLE MDFEVALEPED ADD VVALEPED NUMERIC (13, 2)";
+                    comando = "ALTER TABLE MDFEVALEPED ALTER VVALEPED_NOVO TO VVALEPED";
                     cmd.CommandText = comando;
                     cmd.ExecuteNonQuery();
                 }

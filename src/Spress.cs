@@ -404,7 +404,8 @@ namespace MDFe.Evmeria
 		            if(CNPJ != "")
 		            {
 		            	cmdAux.CommandText +=
-		            		"   and filial.CNPJ = " + SomenteDigitos(CNPJ);
+		            		"   and filial.CNPJ = @CNPJ";
+		            	AdicionaParametro(cmdAux, "@CNPJ", SomenteDigitos(CNPJ));
 		            }
 		            
 		            if(razaoSocial != "")
@@ -640,16 +641,21 @@ namespace MDFe.Evmeria
 		        // number, so any value other than 0 means the column already has decimals.
 		        if(drAux.GetInt32(2) == 0)
 		        {
-		            // The drop has to run before the add because the new column reuses the same
-		            // name.
+		            // The values are copied into a new column with decimals, which takes the old
+		            // column's name once that is dropped, so no stored value is lost.
+		            // NUMERIC(13,2) allows 11 integer digits and 2 decimals, so values up to
+		            // 99999999999.99.
+		            cmdAltera = "ALTER TABLE MDFENFE ADD VALOR_NOVO NUMERIC (13, 2)";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
+		            cmdAltera = "UPDATE MDFENFE SET VALOR_NOVO = VALOR";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
 		            cmdAltera = "ALTER TABLE MDFENFE drop VALOR";
 		            
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();
-		            
-		            // NUMERIC(13,2) allows 11 integer digits and 2 decimals, so values up to
-		            // 99999999999.99.
-		            cmdAltera = "ALTER TABLE MDFENFE ADD VALOR NUMERIC (13, 2)";
+		            cmdAltera = "ALTER TABLE MDFENFE ALTER VALOR_NOVO TO VALOR";
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();            
 		        }
@@ -672,12 +678,17 @@ namespace MDFe.Evmeria
 		    {
 		        if (drAux.GetInt32(2) == 0)
 		        {
+		            cmdAltera = "ALTER TABLE MDFE ADD VCARGA_NOVO NUMERIC (13, 2)";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
+		            cmdAltera = "UPDATE MDFE SET VCARGA_NOVO = VCARGA";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
 		            cmdAltera = "ALTER TABLE MDFE drop VCARGA";
 
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();
-
-		            cmdAltera = "ALTER TABLE MDFE ADD VCARGA NUMERIC (13, 2)";
+		            cmdAltera = "ALTER TABLE MDFE ALTER VCARGA_NOVO TO VCARGA";
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();
 		        }
@@ -698,14 +709,19 @@ namespace MDFe.Evmeria
 		    {
 		        if (drAux.GetInt32(2) == 0)
 		        {
+		            // This column gets four decimals because it holds a quantity rather than a
+		            // money value. NUMERIC(11,4) allows 7 integer digits.
+		            cmdAltera = "ALTER TABLE MDFE ADD QCARGA_NOVO NUMERIC (11, 4)";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
+		            cmdAltera = "UPDATE MDFE SET QCARGA_NOVO = QCARGA";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
 		            cmdAltera = "ALTER TABLE MDFE drop QCARGA";
 
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();
-
-		            // This column gets four decimals because it holds a quantity rather than a
-		            // money value. NUMERIC(11,4) allows 7 integer digits.
-		            cmdAltera = "ALTER TABLE MDFE ADD QCARGA NUMERIC (11, 4)";
+		            cmdAltera = "ALTER TABLE MDFE ALTER QCARGA_NOVO TO QCARGA";
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();
 		        }
@@ -726,12 +742,17 @@ namespace MDFe.Evmeria
 		    {
 		        if (drAux.GetInt32(2) == 0)
 		        {
+		            cmdAltera = "ALTER TABLE MDFEVALEPED ADD VVALEPED_NOVO NUMERIC (13, 2)";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
+		            cmdAltera = "UPDATE MDFEVALEPED SET VVALEPED_NOVO = VVALEPED";
+		            cmdAux.CommandText = cmdAltera;
+		            cmdAux.ExecuteNonQuery();
 		            cmdAltera = "ALTER TABLE MDFEVALEPED drop VVALEPED";
 
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();
-
-		            cmdAltera = "ALTER TABLE MDFEVALEPED ADD VVALEPED NUMERIC (13, 2)";
+		            cmdAltera = "ALTER TABLE MDFEVALEPED ALTER VVALEPED_NOVO TO VVALEPED";
 		            cmdAux.CommandText = cmdAltera;
 		            cmdAux.ExecuteNonQuery();
 		        }

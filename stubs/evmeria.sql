@@ -47,5 +47,5 @@ insert into fat_movimento_capa values
    '2024-04-15', 300.00, null, null, null, 'A', 'E', '135240000003', 'F'),
   (1, 1, 21, '35240312345678000190550010000001041000001040', '1', 104, '2024-03-21 09:00:00',
    '2024-03-21', 50.00, null, null, null, 'C', 'E', '135240000004', 'F');
-insert into fat_pessoa_fisica values (20, 12345678909);
-insert into fat_pessoa_juridica values (21, '11222333000181');
+insert into fat_pessoa_fisica values (20, 01234567890);
+insert into fat_pessoa_juridica values (21, '01222333000181');

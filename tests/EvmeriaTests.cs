@@ -57,7 +57,7 @@ public class EvmeriaTests
         string xml = evmeria.SelecionaNFe("12345678000190", "", 0, 0, "01/03/2024", "31/03/2024");
         Assert.Equal(new[] { "101", "102" }, Janelas.Valores(xml, "Numero").OrderBy(v => v));
         Assert.Equal(new[] { "05/03/2024 10:20:30", "20/03/2024 08:00:00" }, Janelas.Valores(xml, "emissao").OrderBy(v => v));
-        Assert.Equal(new[] { "11222333000181", "12345678909" }, Janelas.Valores(xml, "cpf_cnpj_dest").OrderBy(v => v));
+        Assert.Equal(new[] { "01222333000181", "01234567890" }, Janelas.Valores(xml, "cpf_cnpj_dest").OrderBy(v => v));
         Assert.Equal(new[] { "1399.50", "800.25" }, Janelas.Valores(xml, "valor").OrderBy(v => v));
 
         xml = evmeria.SelecionaNFe("", "1", 102, 103, "", "");

@@ -49,6 +49,15 @@ public class SpressTests
     }
 
     [Fact]
+    public void Conecta_Informix_sem_provedor_nao_reabre_a_conexao_anterior()
+    {
+        BancoDados.Conecta("F", "localhost", Banco, "spress", "spress", null);
+        System.Environment.SetEnvironmentVariable("INFORMIXDIR", "/");
+
+        Assert.Throws<System.ArgumentException>(() => BancoDados.Conecta("I", "localhost", "spress", "spress", "spress", null));
+    }
+
+    [Fact]
     public void SelecionaMunicipiosUF()
     {
         string xml = spress.SelecionaMunicipiosUF("SP");
@@ -65,15 +74,23 @@ public class SpressTests
         Assert.Equal("CNPJ inválido!", Janelas.Mensagem(() => spress.SelecionaSeries(""), (string)null));
     }
 
-    /// <summary>Rebuilds the four columns without decimals.</summary>
+    /// <summary>Rebuilds the four columns without decimals, each holding 40.</summary>
     static void ZeraEscalas()
     {
         foreach (string c in Colunas)
         {
             string[] partes = c.Split('.');
-            Executa("alter table " + partes[0] + " drop " + partes[1], "alter table " + partes[0] + " add " + partes[1] + " numeric(13)");
+            Executa("alter table " + partes[0] + " drop " + partes[1], "alter table " + partes[0] + " add " + partes[1] + " numeric(13)",
+                "update " + partes[0] + " set " + partes[1] + " = 40");
         }
         Assert.Equal(new object[] { (short)0, (short)0, (short)0, (short)0 }, Escalas());
+    }
+
+    /// <summary>Checks that the four columns have decimals and still hold 40.</summary>
+    static void ConfereEscalas()
+    {
+        Assert.Equal(new object[] { (short)-2, (short)-2, (short)-4, (short)-2 }, Escalas());
+        Assert.Equal(new object[] { 40m, 40m, 40m, 40m }, Executa(System.Array.ConvertAll(Colunas, c => "select " + c.Split('.')[1] + " from " + c.Split('.')[0])));
     }
 
     [Fact]
@@ -85,7 +102,7 @@ public class SpressTests
         new Evmeria().AcertaCasasDecimais();
         BancoDados.Conexao.Close();
 
-        Assert.Equal(new object[] { (short)-2, (short)-2, (short)-4, (short)-2 }, Escalas());
+        ConfereEscalas();
     }
 
     [Fact]
@@ -99,7 +116,7 @@ public class SpressTests
         Assert.Equal(new[] { "3550308" }, Janelas.Valores(xml, "MunicipioCod"));
         Assert.Equal(new[] { "RUA DAS FLORES" }, Janelas.Valores(xml, "Logradouro"));
         Assert.Equal(new[] { "(11) 33334444" }, Janelas.Valores(xml, "Fone"));
-        Assert.Equal(new object[] { (short)-2, (short)-2, (short)-4, (short)-2 }, Escalas());
+        ConfereEscalas();
 
         Assert.Equal(new[] { "98765432000110" }, Janelas.Valores(spress.SelecionaDadosEmitente("", "campinas "), "CNPJ"));
     }
