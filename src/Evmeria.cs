@@ -522,8 +522,8 @@ namespace MDFe.Evmeria
             try
             {
                 string dataemissao;
-                string dataemMin;
-                string dataemMax;
+                string horaEmis;
+                string dataEmis;
 
                 //inicializa conexão com o BD
                 if (!InicializaConexaoBanco())
@@ -628,9 +628,9 @@ namespace MDFe.Evmeria
                        
                         // The timestamp is split into date and time and rejoined as "dd/MM/yyyy
                         // HH:mm:ss". The separators follow the current culture.
-                        dataemMax = string.Format("{0:dd/MM/yyyy}", MyDateTime);
-                        dataemMin = string.Format("{0:HH:mm:ss}", MyDateTime);
-                        dataemissao = dataemMax + " " + dataemMin;
+                        dataEmis = string.Format("{0:dd/MM/yyyy}", MyDateTime);
+                        horaEmis = string.Format("{0:HH:mm:ss}", MyDateTime);
+                        dataemissao = dataEmis + " " + horaEmis;
                         ItemTabela.chNFe = dr.GetString(0);
                         ItemTabela.Serie = dr.GetString(1);
                         ItemTabela.Numero = Convert.ToInt32(dr.GetValue(2));

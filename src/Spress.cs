@@ -364,7 +364,7 @@ namespace MDFe.Evmeria
 				
 				try
 				{
-					string cui;
+					string munic;
 					// The column precision is corrected on this open connection before the issuer
 					// query runs.
 					AcertaCasasDecimais();
@@ -436,8 +436,8 @@ namespace MDFe.Evmeria
 
 			            // The municipality code is assigned only when column 9 is not blank.
 			            // Otherwise it stays at the default of the DadosMunicipio field.
-			            cui = drAux.GetString(9);
-						if (cui.Trim() != "") dados.MunicipioCod = drAux.GetInt32(9);
+			            munic = drAux.GetString(9);
+						if (munic.Trim() != "") dados.MunicipioCod = drAux.GetInt32(9);
 						
 						dados.MunicipioDes = drAux.GetString(10);
 						dados.CEP = drAux.GetString(11);
