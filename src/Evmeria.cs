@@ -64,8 +64,7 @@ namespace MDFe.Evmeria
         /// </summary>
         private Boolean InicializaConexaoBanco()
         {
-            DadosConexao Dados = new DadosConexao();
-            Dados = LeDadosConexao();
+            DadosConexao Dados = LeDadosConexao();
 
             // Only codes 3 and 4 are mapped here. Any other code leaves tipoBD unchanged, so on
             // the first call it is still null.
@@ -84,7 +83,7 @@ namespace MDFe.Evmeria
             // attempt is skipped.
             if (Dados.Host == "")
             {
-                DialogResult Resultado = MessageBox.Show("Dados de conexão inválidos ou não informados!");
+                MessageBox.Show("Dados de conexão inválidos ou não informados!");
                 return false;
             }
             else
@@ -289,7 +288,7 @@ namespace MDFe.Evmeria
 
                     FinalizaConexaoBanco("");
           
-                    return RetornoXML.InnerXml.ToString();
+                    return RetornoXML.InnerXml;
                     
                 }
 
@@ -372,7 +371,7 @@ namespace MDFe.Evmeria
 
                     FinalizaConexaoBanco("");
 
-                    return RetornoXML.InnerXml.ToString();
+                    return RetornoXML.InnerXml;
 
                 }
 
@@ -491,7 +490,7 @@ namespace MDFe.Evmeria
 
                     FinalizaConexaoBanco("");
 
-                    return RetornoXML.InnerXml.ToString();
+                    return RetornoXML.InnerXml;
 
                 }
 
@@ -653,7 +652,7 @@ namespace MDFe.Evmeria
 
                     FinalizaConexaoBanco("");
 
-                    return RetornoXML.InnerXml.ToString();
+                    return RetornoXML.InnerXml;
 
                 }
 

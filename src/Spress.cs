@@ -53,8 +53,7 @@ namespace MDFe.Evmeria
 		/// </summary>
 		private bool InicializaConexaoBanco()
 		{
-			DadosConexao dados = new DadosConexao();
-			dados = LeDadosConexao();
+			DadosConexao dados = LeDadosConexao();
 			
 			if (dados.Host == "")
 			{
@@ -114,7 +113,7 @@ namespace MDFe.Evmeria
 					"Erro na conexão!\n\n" + Erro,
 					"Atenção!", MessageBoxButtons.OK, MessageBoxIcon.Hand,
 					MessageBoxDefaultButton.Button1,
-					(MessageBoxOptions)0,false);
+					0,false);
 			}
 		}
 		
@@ -158,7 +157,7 @@ namespace MDFe.Evmeria
 					"CNPJ inválido!",
 					"Atenção!", MessageBoxButtons.OK, MessageBoxIcon.Hand,
 					MessageBoxDefaultButton.Button1,
-					(MessageBoxOptions)0,false);
+					0,false);
 					
 				return false;
 			}
@@ -264,7 +263,7 @@ namespace MDFe.Evmeria
 		            
 		            // The result is null on any failure, so callers must tell null apart from an
 		            // empty list.
-		            return xml.InnerXml.ToString();
+		            return xml.InnerXml;
 				}
 		        catch(Exception er)
 		        {
@@ -334,7 +333,7 @@ namespace MDFe.Evmeria
 		            
 		            FinalizaConexaoBanco("");
 		            
-		            return xml.InnerXml.ToString();
+		            return xml.InnerXml;
 				}
 		        catch(Exception er)
 		        {
@@ -462,7 +461,7 @@ namespace MDFe.Evmeria
 									
 		            FinalizaConexaoBanco("");
 		
-		            return xml.InnerXml.ToString();             		
+		            return xml.InnerXml;             		
 				}
 		        catch(Exception er)
 		        {
@@ -595,7 +594,7 @@ namespace MDFe.Evmeria
 
 		            FinalizaConexaoBanco("");
 		
-		            return xml.InnerXml.ToString();             		
+		            return xml.InnerXml;             		
 				}
 		        catch(Exception er)
 		        {
