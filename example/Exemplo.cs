@@ -45,16 +45,16 @@ class Exemplo
                 Console.WriteLine(classe.ConexaoValida());
                 break;
             case "municipios":
-                Console.WriteLine(classe.SelecionaMunicipiosUF(args[2]));
+                Console.WriteLine((string)classe.SelecionaMunicipiosUF(args[2]));
                 break;
             case "series":
-                Console.WriteLine(classe.SelecionaSeries(args[2]));
+                Console.WriteLine((string)classe.SelecionaSeries(args[2]));
                 break;
             case "emitente":
-                Console.WriteLine(classe.SelecionaDadosEmitente(args[2], args[3]));
+                Console.WriteLine((string)classe.SelecionaDadosEmitente(args[2], args[3]));
                 break;
             case "nfe":
-                Console.WriteLine(classe.SelecionaNFe(args[2], args[3], int.Parse(args[4]), int.Parse(args[5]), args[6], args[7]));
+                Console.WriteLine((string)classe.SelecionaNFe(args[2], args[3], int.Parse(args[4]), int.Parse(args[5]), args[6], args[7]));
                 break;
             case "acerta":
                 Dados = classe.LeDadosConexao();
